@@ -4,7 +4,6 @@ using LuaInterface;
 using UnityEngine;
 using Spine;
 using Spine.Unity;
-using Threading;
 using DG.Tweening;
 using AnimationState = Spine.AnimationState;
 using Debug = UnityEngine.Debug;
