@@ -14,6 +14,7 @@ namespace DG.Tweening
 	public class Tween
 	{
 		internal float duration, elapsed;
+		internal int frame;
 		internal Action<float> apply;
 		internal TweenCallback onComplete;
 	}
@@ -64,14 +65,15 @@ namespace DG.Tweening
 				tweens.Clear();
 				driver = new GameObject("[DOTween]").AddComponent<TweenDriver>();
 			}
-			var t = new Tweener { duration = duration, apply = apply };
+			var t = new Tweener { duration = duration, apply = apply, frame = PlayerLoop.frame };
 			tweens.Add(t);
 			return t;
 		}
 
+		// A tween moves from the frame after the one that made it.
 		void Update()
 		{
-			foreach (var t in tweens.ToList().Where(tweens.Contains))
+			foreach (var t in tweens.ToList().Where(t => tweens.Contains(t) && t.frame < PlayerLoop.frame))
 			{
 				t.elapsed += Time.deltaTime;
 				float f = t.duration > 0 ? Math.Min(1, t.elapsed / t.duration) : 1;

@@ -345,7 +345,11 @@ namespace UnityEngine
 		// Empties the scene and the clock, for tests.
 		public static void Reset()
 		{
-			foreach (var g in scene.ToList()) g.destroyed = true;
+			foreach (var g in scene)
+			{
+				g.destroyed = true;
+				g.components.ForEach(c => c.destroyed = true);
+			}
 			scene.Clear();
 			pending.Clear();
 			Time.time = 0;
