@@ -164,22 +164,44 @@ static class Program
 		Console.WriteLine($"J14 PopUpInHall close button: destroyed {gone}; the next show builds a new one {PopUpInHall.popUpInHall.gameObject != dialog}, close button shown {GameObject.Find("btn_close") != null}");
 	}
 
+	static LuaSpineSkeletonGraphic Hero(LuaState lua, bool isFade, bool isScale, float delay)
+	{
+		lua.DoString("spine = ''");
+		var hero = Skeleton("hero", null, new Spine.Animation("idle", 1), new Spine.Animation("attack", 0.5f));
+		var player = hero.gameObject.AddComponent<LuaSpineSkeletonGraphic>();
+		player.StartCallBack(lua.GetFunction("onStart"), "a");
+		player.EndCallBack(lua.GetFunction("onEnd"), "a", delay);
+		player.InitFadeOrScale(isFade, isScale, 0.5f);
+		return player;
+	}
+
 	static void Spine(LuaState lua)
 	{
 		lua.DoString(@"
 spine = ''
 function onStart(c, name, arg) spine = spine .. 'start ' .. name .. ' ' .. arg .. ', ' end
 function onEnd(c, name, arg) spine = spine .. 'end ' .. name .. ' ' .. arg .. ', ' end");
-		var hero = Skeleton("hero", null, new Spine.Animation("idle", 1), new Spine.Animation("attack", 0.5f));
-		var player = hero.gameObject.AddComponent<LuaSpineSkeletonGraphic>();
-		player.StartCallBack(lua.GetFunction("onStart"), "a");
-		player.EndCallBack(lua.GetFunction("onEnd"), "a");
-		player.InitFadeOrScale(true, false, 0.5f);
+		var player = Hero(lua, true, false, 0);
 		player.PlayAnimation("attack");
 		Frames(2);
 		string atComplete = (string)lua["spine"];
 		Frames(2);
-		Console.WriteLine($"J5 LuaSpineSkeletonGraphic: animations {string.Join(" ", player.GetAnimationNameList())}; play attack with a 0.5 s fade: at its end '{atComplete}', after the fade (alpha {hero.GetComponent<CanvasGroup>().alpha}) '{lua["spine"]}'");
+		Console.WriteLine($"J5 LuaSpineSkeletonGraphic: animations {string.Join(" ", player.GetAnimationNameList())}; attack with a 0.5 s fade: at its end '{atComplete}', after the fade (alpha {player.GetComponent<CanvasGroup>().alpha}) '{lua["spine"]}'");
+
+		var shrinking = Hero(lua, false, true, 0.5f);
+		shrinking.PlayAnimation("");
+		Frames(6);
+		string beforeEnd = (string)lua["spine"];
+		Frames(2);
+		Console.WriteLine($"J5 LuaSpineSkeletonGraphic: PlayAnimation(\"\") with a 0.5 s delay and a 0.5 s shrink: after 1.5 s '{beforeEnd}', after 2 s '{lua["spine"]}' at scale {shrinking.transform.localScale}");
+
+		var restarted = Hero(lua, true, false, 0);
+		restarted.PlayAnimation("attack");
+		Frames(2);
+		restarted.gameObject.SetActive(false);
+		restarted.gameObject.SetActive(true);
+		Frames(4);
+		Console.WriteLine($"J5 LuaSpineSkeletonGraphic: disabled and enabled while fading: '{lua["spine"]}' and no end");
 
 		var dancer = Skeleton("dancer", null, new Spine.Animation("idle", 1), new Spine.Animation("attack", 0.5f));
 		var list = dancer.gameObject.AddComponent<LuaSpineSkeletonGraphicList>();
@@ -194,17 +216,19 @@ function onEnd(c, name, arg) spine = spine .. 'end ' .. name .. ' ' .. arg .. ',
 
 		lua.DoString("spine = ''");
 		var troop = new GameObject("troop");
-		var first = Skeleton("first", troop.transform, new Spine.Animation("animation", 0.5f));
+		Skeleton("first", troop.transform, new Spine.Animation("animation", 0.5f));
 		var second = Skeleton("second", troop.transform, new Spine.Animation("animation", 0.5f));
 		string secondPlayed = "";
 		second.AnimationState.Start += entry => secondPlayed = entry.Animation.Name;
 		var call = troop.AddComponent<SpineSkeletonGraphicCall>();
 		call.StartCallBack(lua.GetFunction("onStart"), "b");
-		call.EndCallBack(lua.GetFunction("onEnd"), "b");
+		call.EndCallBack(lua.GetFunction("onEnd"), "b", 0.5f);
 		call.InitFadeOrScale(false, true, 0.5f);
 		call.RestartPlayAllAnimation("");
-		Frames(4);
-		Console.WriteLine($"J7 SpineSkeletonGraphicCall: second child played '{secondPlayed}'; Lua heard '{lua["spine"]}' with a 0.5 s shrink to {troop.transform.localScale}");
+		Frames(5);
+		string heardBefore = (string)lua["spine"];
+		Frames(1);
+		Console.WriteLine($"J7 SpineSkeletonGraphicCall: second child played '{secondPlayed}'; with a 0.5 s delay and a 0.5 s shrink Lua heard '{heardBefore}' after 1.25 s, '{lua["spine"]}' after 1.5 s, at scale {troop.transform.localScale}");
 	}
 
 	static void Lua(LuaState lua, OnMouseDragCs drag)

@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
-	public enum Ease { Unset, Linear }
+	public enum Ease { Linear }
 
 	public class Tween
 	{

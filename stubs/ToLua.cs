@@ -124,10 +124,10 @@ return wrap, class";
 		}
 
 		// Leaves the class table, its getters and its setters on the stack until EndClass.
-		public void BeginClass(Type t, Type baseType, string name = null)
+		public void BeginClass(Type t, Type baseType)
 		{
 			lua.RawGetInteger(LuaRegistry.Index, classRef);
-			lua.PushString(name ?? t.Name);
+			lua.PushString(t.Name);
 			if (baseType == null) lua.PushNil();
 			else lua.RawGetInteger(LuaRegistry.Index, classes[Nearest(baseType)]);
 			Call(2, 3);

@@ -41,7 +41,7 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		Material graphicMaterial;
-		public virtual Material material { get => graphicMaterial ??= new Material(); set => graphicMaterial = value; }
+		public virtual Material material => graphicMaterial ??= new Material();
 		protected bool useLegacyMeshGeneration { get; set; }
 		protected virtual void OnPopulateMesh(VertexHelper vh) { }
 		public virtual bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera) => true;

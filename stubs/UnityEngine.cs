@@ -49,7 +49,7 @@ namespace UnityEngine
 		internal bool inScene, self = true;
 		public string tag = "Untagged";
 
-		public GameObject(string name = "New Game Object") : this(name, true) { }
+		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool inScene)
 		{
@@ -60,7 +60,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 		public bool activeSelf => self;
 		public bool activeInHierarchy => self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		internal bool Live => inScene && !destroyed && activeInHierarchy;
@@ -184,7 +183,7 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Transform parent { get => up; set => SetParent(value); }
+		public Transform parent => up;
 
 		public void SetParent(Transform parent, bool worldPositionStays = true)
 		{

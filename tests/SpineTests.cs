@@ -90,7 +90,8 @@ function onEnd(c, name, arg) heard = heard .. 'end ' .. name .. ' ' .. arg .. ',
 		fading.gameObject.SetActive(false);
 		fading.gameObject.SetActive(true);
 		Assert.Equal(1, fading.GetComponent<CanvasGroup>().alpha);
-		Frames(1);
+		Assert.EndsWith("start idle b hero (LuaSpineSkeletonGraphic), ", Heard);
+		Frames(3);
 		Assert.Equal(1, Heard.Split("end").Length - 1);
 	}
 
