@@ -102,14 +102,18 @@ static class Program
 		group.SetActive(true);
 		Console.WriteLine($"J12 ParticleSortingOrder: child renderer order {trail.sortingOrder}, layer {trail.sortingLayerName}");
 
-		Screen.SetResolution(1024, 768);
-		var uiEffect = new GameObject("uiEffect");
-		var glow = new GameObject("glow").AddComponent<ParticleSystem>();
-		glow.transform.SetParent(uiEffect.transform);
-		uiEffect.AddComponent<UIParticleScale>();
-		Frames(1);
-		Screen.SetResolution(1280, 720);
-		Console.WriteLine($"J13 UIParticleScale: on a 4:3 screen the particles scale to {glow.transform.localScale}");
+		Vector3 Glow(int width, int height)
+		{
+			Screen.SetResolution(width, height);
+			var uiEffect = new GameObject("uiEffect");
+			var glow = new GameObject("glow").AddComponent<ParticleSystem>();
+			glow.transform.SetParent(uiEffect.transform);
+			uiEffect.AddComponent<UIParticleScale>();
+			Frames(1);
+			Screen.SetResolution(1280, 720);
+			return glow.transform.localScale;
+		}
+		Console.WriteLine($"J13 UIParticleScale: particles on a 4:3 screen {Glow(1024, 768)}, on a 21:9 screen {Glow(2520, 1080)}");
 
 		PopUps();
 
