@@ -71,7 +71,7 @@ static class Program
 		var uiCamera = new GameObject("uiCamera") { tag = "UICamera" }.AddComponent<Camera>();
 		uiCamera.transform.position = new Vector3(0, 0, -10);
 		var drag = new GameObject("piece").AddComponent<OnMouseDragCs>();
-		drag.transform.position = new Vector3(1, 1, 0);
+		drag.transform.position = new Vector3(1, 1, 2);
 		Frames(1);
 		Input.mousePosition = new Vector3(712, 360);
 		drag.gameObject.SendMessage("OnMouseDown");

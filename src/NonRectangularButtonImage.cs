@@ -33,7 +33,8 @@ public class NonRectangularButtonImage : Image
     public override bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
     {
         // A hit counts only inside the PolygonCollider2D, so clicks in the rectangle outside the
-        // polygon pass through.
-        return Polygon.OverlapPoint(eventCamera.ScreenToWorldPoint(screenPoint)); ;
+        // polygon pass through. On an overlay canvas there is no camera and the screen point is the
+        // world point.
+        return Polygon.OverlapPoint(eventCamera != null ? (Vector2)eventCamera.ScreenToWorldPoint(screenPoint) : screenPoint); ;
     }
 }

@@ -89,12 +89,12 @@ public class OnMouseDragCs : MonoBehaviour
                 // These clamps run in sequence, so with several flags set the later clamp decides.
                 if (isRightAndLeft && rectLeft != null && rectRight != null)
                 {
-                    // The two-argument Vector3 sets z to 0, and y goes back to startPos.y.
-                    transform.position = new Vector3(Mathf.Clamp(transform.position.x, rectLeft.transform.position.x, rectRight.transform.position.x), startPos.y);
+                    // y goes back to startPos.y.
+                    transform.position = new Vector3(Mathf.Clamp(transform.position.x, rectLeft.transform.position.x, rectRight.transform.position.x), startPos.y, transform.position.z);
                 }
                 if (isUpAndDown && rectUp != null && rectDown != null)
                 {
-                    transform.position = new Vector3(startPos.x, Mathf.Clamp(transform.position.y, rectDown.transform.position.y, rectUp.transform.position.y));
+                    transform.position = new Vector3(startPos.x, Mathf.Clamp(transform.position.y, rectDown.transform.position.y, rectUp.transform.position.y), transform.position.z);
                 }
                 // All four markers must be assigned; unlike the checks above, this branch does not
                 // test them for null.
@@ -102,7 +102,7 @@ public class OnMouseDragCs : MonoBehaviour
                 {
                     transform.position = new Vector3(Mathf.Clamp(transform.position.x, rectLeft.transform.position.x, rectRight.transform.position.x),
 
-                      Mathf.Clamp(transform.position.y, rectDown.transform.position.y, rectUp.transform.position.y));
+                      Mathf.Clamp(transform.position.y, rectDown.transform.position.y, rectUp.transform.position.y), transform.position.z);
                 }
             }
         }

@@ -45,6 +45,7 @@ public class PopUpInHall : MonoBehaviour
             catch (System.Exception)
             {
                 Log.LogDebug.Print($"launch.ab文件不存在，用原始资源");
+                prefab = Resources.Load<GameObject>(prefabPath.Substring(0, prefabPath.LastIndexOf('.')));
             }
             var go = Instantiate(prefab);
             go.name = prefab.name;

@@ -110,6 +110,7 @@ public class SpineSkeletonGraphicCall : MonoBehaviour
     {
         this.endFun = endFun;
         this.arg0 = arg0;
+        this.delayCallBack = 0f;
     }
 
     /// <summary>

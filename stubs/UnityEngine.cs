@@ -495,6 +495,13 @@ namespace UnityEngine
 		MouseEnterWindow = 20, MouseLeaveWindow = 21,
 	}
 
+	// Assets built into the program: a Resources folder beside it, each prefab in the AssetBundle form.
+	public static class Resources
+	{
+		public static T Load<T>(string path) where T : Object =>
+			AssetBundle.LoadFromFile(Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path)))?.LoadAsset<T>(Path.GetFileName(path) + ".prefab");
+	}
+
 	// A bundle is a folder; a prefab in it is a text file, one line a node: its path under the prefab
 	// root, then its component names.
 	public class AssetBundle : Object

@@ -107,6 +107,8 @@ public class EngineJobTests : SceneTest
 		Assert.True(button.IsRaycastLocationValid(new Vector2(748, 396), camera));
 		Assert.False(button.IsRaycastLocationValid(new Vector2(838, 486), camera));
 		Assert.False(button.IsRaycastLocationValid(new Vector2(676, 396), camera));
+		// An overlay canvas passes no camera: the screen point is the world point.
+		Assert.Equal((true, false), (button.IsRaycastLocationValid(new Vector2(1.5f, 0.5f), null), button.IsRaycastLocationValid(new Vector2(2.5f, 1.5f), null)));
 	}
 
 	[Fact]
@@ -114,7 +116,7 @@ public class EngineJobTests : SceneTest
 	{
 		var drag = GrabbedPiece();
 		DragTo(drag, 2, 1);
-		Assert.Equal("(2.00, 2.00, 0.00)", drag.transform.position.ToString());
+		Assert.Equal("(2.00, 2.00, 2.00)", drag.transform.position.ToString());
 	}
 
 	[Fact]
@@ -129,15 +131,15 @@ public class EngineJobTests : SceneTest
 		drag.rectUp = drag.rectRight;
 		drag.isRightAndLeft = true;
 		DragTo(drag, 3, 3);
-		Assert.Equal("(1.50, 1.00, 0.00)", drag.transform.position.ToString());
+		Assert.Equal("(1.50, 1.00, 2.00)", drag.transform.position.ToString());
 		drag.isRightAndLeft = false;
 		drag.isUpAndDown = true;
 		DragTo(drag, 3, 3);
-		Assert.Equal("(1.00, 0.50, 0.00)", drag.transform.position.ToString());
+		Assert.Equal("(1.00, 0.50, 2.00)", drag.transform.position.ToString());
 		drag.isUpAndDown = false;
 		drag.isAroundRect = true;
 		DragTo(drag, -3, -3);
-		Assert.Equal("(-1.00, -1.00, 0.00)", drag.transform.position.ToString());
+		Assert.Equal("(-1.00, -1.00, 2.00)", drag.transform.position.ToString());
 	}
 
 	[Fact]

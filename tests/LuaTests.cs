@@ -119,7 +119,7 @@ public class LuaTests : SceneTest, IDisposable
 		drag.isOnlyOutPosition = true;
 		drag.SetFunction(lua.GetFunction("onDrag"));
 		DragTo(drag, 2, 1);
-		Assert.Equal("2.00 2.00 0.00 piece (UnityEngine.Transform)", lua["dragged"]);
-		Assert.Equal("(1.00, 1.00, 0.00)", drag.transform.position.ToString());
+		Assert.Equal("2.00 2.00 2.00 piece (UnityEngine.Transform)", lua["dragged"]);
+		Assert.Equal("(1.00, 1.00, 2.00)", drag.transform.position.ToString());
 	}
 }

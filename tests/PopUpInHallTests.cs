@@ -60,4 +60,14 @@ public class PopUpInHallTests : SceneTest
 		Assert.True(PopUpInHall.popUpInHall != null && PopUpInHall.popUpInHall != dialog);
 		Assert.False(Shown("btn_close"));
 	}
+
+	[Fact]
+	public void AMissingBundleFallsBackToTheBuiltInPrefab()
+	{
+		string streaming = Application.streamingAssetsPath;
+		Application.streamingAssetsPath = "missing";
+		try { PopUpInHall.ShowPopupInHall("Leave?", () => { }, null, "OK", null); }
+		finally { Application.streamingAssetsPath = streaming; }
+		Assert.Equal(("CommonPopPannel", "Leave?"), (PopUpInHall.popUpInHall.name, Text("txt_content")));
+	}
 }

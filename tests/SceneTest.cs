@@ -22,13 +22,13 @@ public abstract class SceneTest
 		return go.AddComponent<T>();
 	}
 
-	// A piece at (1, 1) under a UI camera at z -10, grabbed at (1, 0); 72 pixels a world unit.
+	// A piece at (1, 1, 2) under a UI camera at z -10, grabbed at (1, 0); 72 pixels a world unit.
 	protected static OnMouseDragCs GrabbedPiece()
 	{
 		var camera = new GameObject("uiCamera") { tag = "UICamera" }.AddComponent<Camera>();
 		camera.transform.position = new Vector3(0, 0, -10);
 		var drag = new GameObject("piece").AddComponent<OnMouseDragCs>();
-		drag.transform.position = new Vector3(1, 1);
+		drag.transform.position = new Vector3(1, 1, 2);
 		Frames(1);
 		Input.mousePosition = new Vector3(712, 360);
 		drag.gameObject.SendMessage("OnMouseDown");
