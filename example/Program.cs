@@ -32,19 +32,19 @@ static class Program
 		Frames(4);
 		bool alive = bomb != null;
 		Frames(1);
-		Console.WriteLine($"J1 DelayDestoryObject: 1 s delay alive after 0.75 s {alive}, gone after 1 s {bomb == null}; SetDelayTime(5) then (-1, immediate) gone {mine == null}");
+		Console.WriteLine($"DelayDestoryObject: 1 s delay alive after 0.75 s {alive}, gone after 1 s {bomb == null}; SetDelayTime(5) then (-1, immediate) gone {mine == null}");
 
 		var background = new GameObject("background");
 		background.AddComponent<RawImage>();
 		var roll = background.AddComponent<FeiJiUIRoll>();
 		Frames(1);
-		Console.WriteLine($"J2 FeiJiUIRoll: at time {Time.time} the offset is {roll.material.GetTextureOffset("_MainTex")}");
+		Console.WriteLine($"FeiJiUIRoll: at time {Time.time} the offset is {roll.material.GetTextureOffset("_MainTex")}");
 
 		var config = AppSDKConfig.Instance();
-		config.Init(ok => Console.WriteLine($"J3 AppSDKConfig: Init {ok}, ID {config.ID}, AdCode {config.AdCode}, JiHuaName {config.JiHuaName}, APP_NAME {config.APP_NAME}, APP_PACKAGE_NAME {config.APP_PACKAGE_NAME}, WX_APP_ID {config.WX_APP_ID}"));
+		config.Init(ok => Console.WriteLine($"AppSDKConfig: Init {ok}, ID {config.ID}, AdCode {config.AdCode}, JiHuaName {config.JiHuaName}, APP_NAME {config.APP_NAME}, APP_PACKAGE_NAME {config.APP_PACKAGE_NAME}, WX_APP_ID {config.WX_APP_ID}"));
 		Application.platform = RuntimePlatform.Android;
 		SdkBridge.getInstance().reply = "{\"content\":{\"channel\":\"77\",\"jihua\":\"spring\"}}";
-		config.Init(ok => Console.WriteLine($"J3 AppSDKConfig on Android: AdCode {config.AdCode}, JiHuaName {config.JiHuaName}"));
+		config.Init(ok => Console.WriteLine($"AppSDKConfig on Android: AdCode {config.AdCode}, JiHuaName {config.JiHuaName}"));
 		Application.platform = RuntimePlatform.LinuxPlayer;
 
 		var bullet = new GameObject("bullet").AddComponent<BatteryBullet>();
@@ -60,13 +60,13 @@ static class Program
 			bullet.gameObject.SendMessage("OnTriggerStay2D", enemy);
 		}
 		bullet.gameObject.SendMessage("OnTriggerExit2D", enemy);
-		Console.WriteLine($"J4 BatteryBullet: 1 s of overlap in 0.125 s frames: {hits}");
+		Console.WriteLine($"BatteryBullet: 1 s of overlap in 0.125 s frames: {hits}");
 
 		// 1280 x 720 screen, orthographic size 5: 72 pixels a world unit, the centre at the origin.
 		var camera = new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		var button = new GameObject("button").AddComponent<NonRectangularButtonImage>();
 		button.GetComponent<PolygonCollider2D>().points = new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(0, 2) };
-		Console.WriteLine($"J9 NonRectangularButtonImage: triangle hit at (0.5, 0.5) {button.IsRaycastLocationValid(new Vector2(676, 396), camera)}, at (1.75, 1.75) {button.IsRaycastLocationValid(new Vector2(766, 486), camera)}");
+		Console.WriteLine($"NonRectangularButtonImage: triangle hit at (0.5, 0.5) {button.IsRaycastLocationValid(new Vector2(676, 396), camera)}, at (1.75, 1.75) {button.IsRaycastLocationValid(new Vector2(766, 486), camera)}");
 
 		var uiCamera = new GameObject("uiCamera") { tag = "UICamera" }.AddComponent<Camera>();
 		uiCamera.transform.position = new Vector3(0, 0, -10);
@@ -83,14 +83,14 @@ static class Program
 		drag.rectRight.position = new Vector3(1.5f, 0);
 		drag.isRightAndLeft = true;
 		drag.gameObject.SendMessage("OnMouseDrag");
-		Console.WriteLine($"J10 OnMouseDragCs: grabbed at (1, 0), dragged to (2, 1): {dragged}; clamped to the markers: {drag.transform.position}");
+		Console.WriteLine($"OnMouseDragCs: grabbed at (1, 0), dragged to (2, 1): {dragged}; clamped to the markers: {drag.transform.position}");
 
 		var effect = new GameObject("effect");
 		var spark = new GameObject("spark").AddComponent<ParticleSystem>();
 		spark.transform.SetParent(effect.transform);
 		effect.AddComponent<PSScale>().particleScale = 2;
 		Frames(1);
-		Console.WriteLine($"J11 PSScale: object {effect.transform.localScale}, particles {spark.transform.localScale} in {spark.main.scalingMode} mode");
+		Console.WriteLine($"PSScale: object {effect.transform.localScale}, particles {spark.transform.localScale} in {spark.main.scalingMode} mode");
 
 		var group = new GameObject("group");
 		group.SetActive(false);
@@ -100,7 +100,7 @@ static class Program
 		sorting.order = 30;
 		sorting.layername = "Effect";
 		group.SetActive(true);
-		Console.WriteLine($"J12 ParticleSortingOrder: child renderer order {trail.sortingOrder}, layer {trail.sortingLayerName}");
+		Console.WriteLine($"ParticleSortingOrder: child renderer order {trail.sortingOrder}, layer {trail.sortingLayerName}");
 
 		Vector3 Glow(int width, int height)
 		{
@@ -113,7 +113,7 @@ static class Program
 			Screen.SetResolution(1280, 720);
 			return glow.transform.localScale;
 		}
-		Console.WriteLine($"J13 UIParticleScale: particles on a 4:3 screen {Glow(1024, 768)}, on a 21:9 screen {Glow(2520, 1080)}");
+		Console.WriteLine($"UIParticleScale: particles on a 4:3 screen {Glow(1024, 768)}, on a 21:9 screen {Glow(2520, 1080)}");
 
 		PopUps();
 
@@ -128,11 +128,11 @@ static class Program
 		panel.SetActive(true);
 		int order = upper.canvas.sortingOrder;
 		upper.SetAddOrder(10);
-		Console.WriteLine($"J15 UIUpperQ: root order 100, offset 5: {order}; SetAddOrder(10): {upper.canvas.sortingOrder}");
+		Console.WriteLine($"UIUpperQ: root order 100, offset 5: {order}; SetAddOrder(10): {upper.canvas.sortingOrder}");
 
 		var raycaster = new GameObject("raycaster").AddComponent<UIGraphicRaycaster>();
 		raycaster.BlockingMask = 1 << 5;
-		Console.WriteLine($"J16 UIGraphicRaycaster: BlockingMask {raycaster.BlockingMask}");
+		Console.WriteLine($"UIGraphicRaycaster: BlockingMask {raycaster.BlockingMask}");
 
 		using (var lua = new LuaState())
 		{
@@ -141,7 +141,7 @@ static class Program
 			Lua(lua, drag);
 		}
 
-		Console.WriteLine($"J20 SmallXmlParserException: {new Mono.Xml.SmallXmlParserException("Bad tag", 3, 7).Message}");
+		Console.WriteLine($"SmallXmlParserException: {new Mono.Xml.SmallXmlParserException("Bad tag", 3, 7).Message}");
 	}
 
 	static void PopUps()
@@ -152,20 +152,20 @@ static class Program
 		var dialog = PopUpInHall.popUpInHall.gameObject;
 		GameObject.Find("btn_left").GetComponent<Button>().onClick.Invoke();
 		GameObject.Find("btn_right").GetComponent<Button>().onClick.Invoke();
-		Console.WriteLine($"J14 PopUpInHall two buttons: multiple shown {GameObject.Find("block_multiple") != null}, single shown {GameObject.Find("block_single") != null}, " +
+		Console.WriteLine($"PopUpInHall two buttons: multiple shown {GameObject.Find("block_multiple") != null}, single shown {GameObject.Find("block_single") != null}, " +
 			$"'{GameObject.Find("txt_content").GetComponent<Text>().text}' '{GameObject.Find("txt_left").GetComponent<Text>().text}'/'{GameObject.Find("txt_right").GetComponent<Text>().text}', clicks: {clicks}");
 
 		PopUpInHall.Close();
 		bool hidden = !dialog.activeSelf;
 		PopUpInHall.ShowPopupInHall("Saved", () => clicks += "ok", null, "OK", null, true);
 		GameObject.Find("btn_center").GetComponent<Button>().onClick.Invoke();
-		Console.WriteLine($"J14 PopUpInHall one button after Close (hidden {hidden}): same object {PopUpInHall.popUpInHall.gameObject == dialog}, '{GameObject.Find("txt_center").GetComponent<Text>().text}', clicks: {clicks}, close button shown {GameObject.Find("btn_close") != null}");
+		Console.WriteLine($"PopUpInHall one button after Close (hidden {hidden}): same object {PopUpInHall.popUpInHall.gameObject == dialog}, '{GameObject.Find("txt_center").GetComponent<Text>().text}', clicks: {clicks}, close button shown {GameObject.Find("btn_close") != null}");
 
 		GameObject.Find("btn_close").GetComponent<Button>().onClick.Invoke();
 		Frames(1);
 		bool gone = dialog == null && PopUpInHall.popUpInHall == null;
 		PopUpInHall.ShowPopupInHall("Again", () => { }, null, "OK", null);
-		Console.WriteLine($"J14 PopUpInHall close button: destroyed {gone}; the next show builds a new one {PopUpInHall.popUpInHall.gameObject != dialog}, close button shown {GameObject.Find("btn_close") != null}");
+		Console.WriteLine($"PopUpInHall close button: destroyed {gone}; the next show builds a new one {PopUpInHall.popUpInHall.gameObject != dialog}, close button shown {GameObject.Find("btn_close") != null}");
 	}
 
 	static LuaSpineSkeletonGraphic Hero(LuaState lua, bool isFade, bool isScale, float delay)
@@ -190,14 +190,14 @@ function onEnd(c, name, arg) spine = spine .. 'end ' .. name .. ' ' .. arg .. ',
 		Frames(2);
 		string atComplete = (string)lua["spine"];
 		Frames(2);
-		Console.WriteLine($"J5 LuaSpineSkeletonGraphic: animations {string.Join(" ", player.GetAnimationNameList())}; attack with a 0.5 s fade: at its end '{atComplete}', after the fade (alpha {player.GetComponent<CanvasGroup>().alpha}) '{lua["spine"]}'");
+		Console.WriteLine($"LuaSpineSkeletonGraphic: animations {string.Join(" ", player.GetAnimationNameList())}; attack with a 0.5 s fade: at its end '{atComplete}', after the fade (alpha {player.GetComponent<CanvasGroup>().alpha}) '{lua["spine"]}'");
 
 		var shrinking = Hero(lua, false, true, 0.5f);
 		shrinking.PlayAnimation("");
 		Frames(6);
 		string beforeEnd = (string)lua["spine"];
 		Frames(2);
-		Console.WriteLine($"J5 LuaSpineSkeletonGraphic: PlayAnimation(\"\") with a 0.5 s delay and a 0.5 s shrink: after 1.5 s '{beforeEnd}', after 2 s '{lua["spine"]}' at scale {shrinking.transform.localScale}");
+		Console.WriteLine($"LuaSpineSkeletonGraphic: PlayAnimation(\"\") with a 0.5 s delay and a 0.5 s shrink: after 1.5 s '{beforeEnd}', after 2 s '{lua["spine"]}' at scale {shrinking.transform.localScale}");
 
 		var restarted = Hero(lua, true, false, 0);
 		restarted.PlayAnimation("attack");
@@ -205,7 +205,7 @@ function onEnd(c, name, arg) spine = spine .. 'end ' .. name .. ' ' .. arg .. ',
 		restarted.gameObject.SetActive(false);
 		restarted.gameObject.SetActive(true);
 		Frames(4);
-		Console.WriteLine($"J5 LuaSpineSkeletonGraphic: disabled and enabled while fading: '{lua["spine"]}' and no end");
+		Console.WriteLine($"LuaSpineSkeletonGraphic: disabled and enabled while fading: '{lua["spine"]}' and no end");
 
 		var dancer = Skeleton("dancer", null, new Spine.Animation("idle", 1), new Spine.Animation("attack", 0.5f));
 		var list = dancer.gameObject.AddComponent<LuaSpineSkeletonGraphicList>();
@@ -216,7 +216,7 @@ function onEnd(c, name, arg) spine = spine .. 'end ' .. name .. ' ' .. arg .. ',
 		float start = Time.time;
 		list.PlayAnimation(0);
 		Frames(6);
-		Console.WriteLine($"J6 LuaSpineSkeletonGraphicList: from {start} s: {played}");
+		Console.WriteLine($"LuaSpineSkeletonGraphicList: from {start} s: {played}");
 
 		lua.DoString("spine = ''");
 		var troop = new GameObject("troop");
@@ -232,7 +232,7 @@ function onEnd(c, name, arg) spine = spine .. 'end ' .. name .. ' ' .. arg .. ',
 		Frames(5);
 		string heardBefore = (string)lua["spine"];
 		Frames(1);
-		Console.WriteLine($"J7 SpineSkeletonGraphicCall: second child played '{secondPlayed}'; with a 0.5 s delay and a 0.5 s shrink Lua heard '{heardBefore}' after 1.25 s, '{lua["spine"]}' after 1.5 s, at scale {troop.transform.localScale}");
+		Console.WriteLine($"SpineSkeletonGraphicCall: second child played '{secondPlayed}'; with a 0.5 s delay and a 0.5 s shrink Lua heard '{heardBefore}' after 1.25 s, '{lua["spine"]}' after 1.5 s, at scale {troop.transform.localScale}");
 	}
 
 	static void Lua(LuaState lua, OnMouseDragCs drag)
@@ -259,7 +259,7 @@ function onDrag(c, pos, t) dragged = string.format('(%.2f, %.2f)', pos.x, pos.y)
 		holder.SetActive(false);
 		UnityEngine.Object.Destroy(holder);
 		Frames(1);
-		Console.WriteLine($"J8 MonoStateCallBack: Lua called with the component at {lua["steps"]}");
+		Console.WriteLine($"MonoStateCallBack: Lua called with the component at {lua["steps"]}");
 
 		var piece = new GameObject("tetromino").AddComponent<Terromino>();
 		var image = new GameObject("image").AddComponent<Image>();
@@ -277,15 +277,15 @@ active = tostring(image:IsActive())");
 		lua.DoString(@"
 destroyed = tostring(image:IsDestroyed())
 events = string.format('EventType.MouseDown %s, IntToEnum(2.9) %s, IntToEnum(-1.5) %s', EventType.MouseDown, EventType.IntToEnum(2.9), EventType.IntToEnum(-1.5))");
-		Console.WriteLine($"J17 Terromino from Lua: {lua["tetromino"]}; C# sees cdTime {piece.cdTime}, allowRotation {piece.allowRotation}");
-		Console.WriteLine($"J18 UIBehaviour from Lua: IsActive {lua["active"]}; IsDestroyed after Destroy {lua["destroyed"]}");
-		Console.WriteLine($"J19 EventType from Lua: {lua["events"]}");
+		Console.WriteLine($"Terromino from Lua: {lua["tetromino"]}; C# sees cdTime {piece.cdTime}, allowRotation {piece.allowRotation}");
+		Console.WriteLine($"UIBehaviour from Lua: IsActive {lua["active"]}; IsDestroyed after Destroy {lua["destroyed"]}");
+		Console.WriteLine($"EventType from Lua: {lua["events"]}");
 
 		drag.isOnlyOutPosition = true;
 		drag.SetFunction(lua.GetFunction("onDrag"));
 		var before = drag.transform.position;
 		Input.mousePosition = new Vector3(640, 360);
 		drag.gameObject.SendMessage("OnMouseDrag");
-		Console.WriteLine($"J10 OnMouseDragCs to Lua: {lua["dragged"]}; the piece stays at {drag.transform.position.Equals(before)}");
+		Console.WriteLine($"OnMouseDragCs to Lua: {lua["dragged"]}; the piece stays at {drag.transform.position.Equals(before)}");
 	}
 }
