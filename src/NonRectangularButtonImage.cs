@@ -35,6 +35,6 @@ public class NonRectangularButtonImage : Image
         // A hit counts only inside the PolygonCollider2D, so clicks in the rectangle outside the
         // polygon pass through. On an overlay canvas there is no camera and the screen point is the
         // world point.
-        return Polygon.OverlapPoint(eventCamera != null ? (Vector2)eventCamera.ScreenToWorldPoint(screenPoint) : screenPoint); ;
+        return Polygon.OverlapPoint(eventCamera != null ? (Vector2)eventCamera.ScreenToWorldPoint(screenPoint) : screenPoint);
     }
 }

@@ -44,7 +44,7 @@ public class PopUpInHall : MonoBehaviour
             }
             catch (System.Exception)
             {
-                Log.LogDebug.Print($"launch.ab文件不存在，用原始资源");
+                Log.LogDebug.Print("launch.ab文件不存在，用原始资源");
                 prefab = Resources.Load<GameObject>(prefabPath.Substring(0, prefabPath.LastIndexOf('.')));
             }
             var go = Instantiate(prefab);
@@ -85,15 +85,15 @@ public class PopUpInHall : MonoBehaviour
 
 
 
-        BtnClose = GameObject.Find("btn_close").GetComponent<Button>() as Button;
-        BtnLeft = GameObject.Find("frame/block_multiple/btn_left").GetComponent<Button>() as Button;
-        Btnright = GameObject.Find("frame/block_multiple/btn_right").GetComponent<Button>() as Button;
-        BtnSingle = GameObject.Find("frame/block_single/btn_center").GetOrAddComponent<Button>() as Button;
-        Content = GameObject.Find("frame/img_content/txt_content").GetComponent<Text>() as Text;
+        BtnClose = GameObject.Find("btn_close").GetComponent<Button>();
+        BtnLeft = GameObject.Find("frame/block_multiple/btn_left").GetComponent<Button>();
+        Btnright = GameObject.Find("frame/block_multiple/btn_right").GetComponent<Button>();
+        BtnSingle = GameObject.Find("frame/block_single/btn_center").GetOrAddComponent<Button>();
+        Content = GameObject.Find("frame/img_content/txt_content").GetComponent<Text>();
 
-        BtnLeftText = BtnLeft.transform.Find("txt_left").GetComponent<Text>() as Text;
-        BtnRightText = Btnright.transform.Find("txt_right").GetComponent<Text>() as Text;
-        SingleText = BtnSingle.transform.Find("txt_center").GetComponent<Text>() as Text;
+        BtnLeftText = BtnLeft.transform.Find("txt_left").GetComponent<Text>();
+        BtnRightText = Btnright.transform.Find("txt_right").GetComponent<Text>();
+        SingleText = BtnSingle.transform.Find("txt_center").GetComponent<Text>();
 
         // The close button destroys the dialog and clears the shared instance, so the next show
         // builds it again. Close() only hides it.

@@ -10,11 +10,11 @@ public class UIGraphicRaycaster : GraphicRaycaster
     {
         get
         {
-            return (int)m_BlockingMask;
+            return m_BlockingMask;
         }
         set
         {
-            m_BlockingMask = (LayerMask)value;
+            m_BlockingMask = value;
         }
     }
 }

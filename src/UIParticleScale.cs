@@ -38,7 +38,7 @@ public class UIParticleScale : MonoBehaviour
         }
         float designViewRatio = designViewW / designViewH;
 
-        float srceenyRatio = (float)Screen.width / (float)Screen.height;
+        float srceenyRatio = (float)Screen.width / Screen.height;
 
         foreach(var info in scaleDatas)
         {

@@ -55,7 +55,6 @@ namespace Game
 
             appPackageName = Application.identifier;
             Debug.LogError("appPackageName:" +appPackageName);
-            var platform = Application.platform;
 
             var hasIdentifier = true;
             var tempContent = FileUtils.getInstance().getTextFile("HotFixRes/lua/z_global/CommonConfig.lua");
