@@ -18,7 +18,7 @@ public class PopUpInHall : MonoBehaviour
     private GameObject block_multiple;
     private Button BtnSingle;
     private Button BtnLeft;
-    private Button Btnright;
+    private Button BtnRight;
 
     private Text BtnLeftText;
     private Text BtnRightText;
@@ -87,12 +87,12 @@ public class PopUpInHall : MonoBehaviour
 
         BtnClose = GameObject.Find("btn_close").GetComponent<Button>();
         BtnLeft = GameObject.Find("frame/block_multiple/btn_left").GetComponent<Button>();
-        Btnright = GameObject.Find("frame/block_multiple/btn_right").GetComponent<Button>();
+        BtnRight = GameObject.Find("frame/block_multiple/btn_right").GetComponent<Button>();
         BtnSingle = GameObject.Find("frame/block_single/btn_center").GetOrAddComponent<Button>();
         Content = GameObject.Find("frame/img_content/txt_content").GetComponent<Text>();
 
         BtnLeftText = BtnLeft.transform.Find("txt_left").GetComponent<Text>();
-        BtnRightText = Btnright.transform.Find("txt_right").GetComponent<Text>();
+        BtnRightText = BtnRight.transform.Find("txt_right").GetComponent<Text>();
         SingleText = BtnSingle.transform.Find("txt_center").GetComponent<Text>();
 
         // The close button destroys the dialog and clears the shared instance, so the next show
@@ -119,8 +119,8 @@ public class PopUpInHall : MonoBehaviour
             {
                 confirmCb();
             });
-            Btnright.onClick.RemoveAllListeners();
-            Btnright.onClick.AddListener(() =>
+            BtnRight.onClick.RemoveAllListeners();
+            BtnRight.onClick.AddListener(() =>
             {
                 CancelCb();
             });

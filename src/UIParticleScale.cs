@@ -38,7 +38,7 @@ public class UIParticleScale : MonoBehaviour
         }
         float designViewRatio = designViewW / designViewH;
 
-        float srceenyRatio = (float)Screen.width / Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
 
         foreach(var info in scaleDatas)
         {
@@ -47,9 +47,9 @@ public class UIParticleScale : MonoBehaviour
                 // Only screens narrower than the design ratio shrink the effects. For example,
                 // landscape design 1280/720 = 1.778 on a 4:3 screen (1.333) gives scale 0.75.
                 // Wider screens keep the base scale.
-                if (srceenyRatio < designViewRatio)
+                if (screenRatio < designViewRatio)
                 {
-                    float scaleRate = srceenyRatio / designViewRatio;
+                    float scaleRate = screenRatio / designViewRatio;
                     info.transform.localScale = info.beginScale * scaleRate;
                 }
                 else

@@ -78,9 +78,9 @@ public class UIUpperQ : MonoBehaviour
         // Parents are searched from this object upward, so the nearest root UICanvas wins.
         UICanvas[] canvases = transform.GetComponentsInParent<UICanvas>(isContainActiveFasle);
 
-        foreach (UICanvas canvs in canvases)
+        foreach (UICanvas uiCanvas in canvases)
         {
-            if (canvs.IsRoot) return canvs;
+            if (uiCanvas.IsRoot) return uiCanvas;
         }
         return null;
     }
